@@ -1,0 +1,22 @@
+/*
+ * The control canvas (osdControlCanvas) that brings the playing canvas back after the Cardboard
+ * auto-hide.
+ */
+using UnityEngine;
+using VRStandardAssets.Utils;
+
+namespace PlayerOSD
+{
+    public class OSDControlHandler : MonoBehaviour
+    {
+        public GameObject m_PlayingCanvas;
+
+        public void OSDControlBtnSelected()
+        {
+            VDGlobals.OSDShowTime = VDGlobals.OSDShowDefaultTime;
+            VDGlobals.TimesOfOSDShowUpdate = 0;
+            m_PlayingCanvas.SetActive(true);
+            GameObject.Find("MainCamera").GetComponent<Reticle>().Show();
+        }
+    }
+}
