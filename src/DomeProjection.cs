@@ -66,10 +66,12 @@ public class FullDomeProjection
             double theta = rim * i / rows;
             for (int j = 0; j <= columns; j++)
             {
-                double phi = 2 * Math.PI * j / columns;
+                // Turned forward by the player (+90 degrees about X), local -Z is up, so v follows
+                // -z; phi runs clockwise seen from the centre, keeping the triangles facing it.
+                double phi = -2 * Math.PI * j / columns;
                 mVertices.Add(new Vector3((float)(Math.Sin(theta) * Math.Cos(phi)),
                                           (float)Math.Cos(theta),
-                                          (float)(Math.Sin(theta) * Math.Sin(phi))));
+                                          (float)(-Math.Sin(theta) * Math.Sin(phi))));
                 double r = 0.5 * theta / rim;
                 mUV.Add(new Vector2((float)(0.5 + r * Math.Cos(phi)), (float)(0.5 + r * Math.Sin(phi))));
             }

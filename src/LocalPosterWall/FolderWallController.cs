@@ -50,8 +50,10 @@ namespace LocalPosterWall
             GameObject obj = GameObject.Find("PosterWallSceneMsg");
             m_SceneMsg = obj.GetComponent<SceneMsg>();
 
+            // Back from the player the poster or SMB wall shows; the folders keep their page.
             m_NeedLoadOldPos = m_SceneMsg.m_IsWentPlayScene;
             LoadFolderWall();
+            this.gameObject.SetActive(!m_SceneMsg.m_IsWentPlayScene);
         }
 
         public void LoadFolderWall()
