@@ -757,6 +757,12 @@ public class OblevanPlayer : MonoBehaviour
         PlayerOSD.OSDControlHandler OSDCtrlHdl = OSDControlObj.GetComponent<PlayerOSD.OSDControlHandler>();
         m_playingHandler = OSDCtrlHdl.m_PlayingCanvas.GetComponent<PlayerOSD.PlayingHandler>();
 
+        PersistantObject = GameObject.Find("PosterWallSceneMsg");
+        if (PersistantObject != null)
+        {
+            PersisScript = PersistantObject.GetComponent<LocalPosterWall.SceneMsg>();
+        }
+
         fileUrl = playMode = qualityType = deviceRes = netMode = deviceName = deviceVersion =
                   clientName = deviceType = serverIp = subtitleCharset = string.Empty;
         quilityCode = tcpPort = vtxPort = decodeMode = -1;
@@ -927,6 +933,10 @@ public class OblevanPlayer : MonoBehaviour
             XmlDocument doc = new XmlDocument();
             doc.Load("/data/data/oblevan.me.phone.vr/files/OblevanVr.xml");
             fileUrl = doc.GetElementsByTagName("fileUrl").Item(0).InnerText;
+            if (PersisScript != null && !string.IsNullOrEmpty(PersisScript.fileUrl))
+            {
+                fileUrl = PersisScript.fileUrl;
+            }
             playMode = doc.GetElementsByTagName("playMode").Item(0).InnerText;
             subtitleCharset = doc.GetElementsByTagName("subTitleCharset").Item(0).InnerText;
             serverIp = doc.GetElementsByTagName("serverIp").Item(0).InnerText;

@@ -64,6 +64,10 @@ namespace PlayerOSD
 
         public void SetControlType(PLAY_SETTING_TYPE type)
         {
+            if (!m_IsInit)
+            {
+                Init();
+            }
             m_ControlType = type;
             switch(m_ControlType)
             {
