@@ -43,7 +43,7 @@ namespace org.vidonme.lib.smb
                     {
                         try
                         {
-                            if (client.ConnectAsync(host, 445).Wait(500))
+                            if (client.ConnectAsync(host, 445).Wait(3000))
                             {
                                 result.add(new SmbServer { name = host });
                             }
