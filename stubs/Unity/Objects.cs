@@ -51,25 +51,6 @@ namespace UnityEngine
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
         }
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject go)
-            {
-                Engine.DestroyObject(go);
-            }
-            else if (obj is Component c && c.m_GameObject != null)
-            {
-                if (!(c is Transform))
-                {
-                    Engine.DestroyComponent(c);
-                }
-            }
-            else if (obj != null)
-            {
-                obj.m_Destroyed = true;
-            }
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
