@@ -37,11 +37,12 @@ namespace Example
             GameObject videoPlayer = Obj("VideoPlayer", null);
             OblevanPlayer player = videoPlayer.AddComponent<OblevanPlayer>();
 
-            // The playing canvas and its handler first: its Start runs before VideoplayerControl's
-            // hides the canvas.
-            GameObject playing = Ui("PlayingCanvas", null, 0, -1, 800, 400, typeof(PlayingHandler));
+            // The playing canvas under the object of its handler, which stays active while
+            // VideoplayerControl and the Cardboard idle time hide the canvas.
+            GameObject osd = Obj("PlayingOSD", null, typeof(PlayingHandler));
+            GameObject playing = Ui("PlayingCanvas", osd, 0, -1, 800, 400);
             playing.transform.localPosition = new Vector3(0, -1, 6);
-            PlayingHandler ph = playing.GetComponent<PlayingHandler>();
+            PlayingHandler ph = osd.GetComponent<PlayingHandler>();
             GameObject setting = Ui("PlaySettingCanvas", null, 0, 0, 800, 600, typeof(PlaySettingHandler), typeof(PlaySetPageControl));
             setting.transform.localPosition = new Vector3(0, 0, 6);
             PlaySettingHandler sh = setting.GetComponent<PlaySettingHandler>();
@@ -124,11 +125,11 @@ namespace Example
 
             GameObject control = Ui("osdControlCanvas", null, 0, 0, 100, 100, typeof(OSDControlHandler));
             control.transform.localPosition = new Vector3(0, -2, 6);
-            Set(control.GetComponent<OSDControlHandler>(), "m_PlayingCanvas", playing);
+            Set(control.GetComponent<OSDControlHandler>(), "m_PlayingCanvas", osd);
             Button("ButtonOSDControl", control, 0, 0, control.GetComponent<OSDControlHandler>().OSDControlBtnSelected);
             GameObject control360 = Ui("osd360ControlCanvas", null, 0, 0, 100, 100, typeof(OSDControlHandler));
             control360.transform.localPosition = new Vector3(0, -2, 6);
-            Set(control360.GetComponent<OSDControlHandler>(), "m_PlayingCanvas", playing);
+            Set(control360.GetComponent<OSDControlHandler>(), "m_PlayingCanvas", osd);
             Button("ButtonOSD360Control", control360, 0, 0, control360.GetComponent<OSDControlHandler>().OSDControlBtnSelected);
 
             GameObject reset = Ui("CanvasReset", null, 0, 0, 100, 100);

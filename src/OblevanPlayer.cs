@@ -507,6 +507,7 @@ public class OblevanPlayer : MonoBehaviour
         mSysView2D.SetActive((mPlayerMode == 0));
         mSysView3DA.SetActive((mPlayerMode == 1) || (mPlayerMode == 2));
         mSysView3DB.SetActive((mPlayerMode == 1) || (mPlayerMode == 2));
+        mSysView360VR.SetActive((mPlayerMode == 6));
         mCurveView2D.SetActive((mPlayerMode == 9));
         mCurveView2DA.SetActive((mPlayerMode == 10)||(mPlayerMode == 11));
         mCurveView2DB.SetActive((mPlayerMode == 10)||(mPlayerMode == 11));

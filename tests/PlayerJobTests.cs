@@ -271,9 +271,10 @@ namespace Tests
                 Assert.DoesNotContain("TextPlayTime active", output);
             }
 
+            // The end of the video with the controls hidden, as they are at the start on Cardboard.
             string shortMovie = JobHost.Video(Path.Combine(JobHost.Dir, "movie3.mp4"), 3);
             string end = JobHost.RunExample("--settings " + JobHost.Settings("fileUrl", shortMovie) + " OblevanPlayerScene",
-                                            "wait 2\ngaze ButtonOSDControl\nselect\ngaze ButtonPlay\nwait 5\nshow TextPlayTime\n", 30, out int endCode);
+                                            "wait 7\nshow TextPlayTime\n", 30, out int endCode);
             Assert.Equal(137, endCode);
             Assert.DoesNotContain("TextPlayTime active", end);
         }
@@ -404,9 +405,9 @@ namespace Tests
             }
             Assert.Equal("True", Show("PanelPlayModePage2", "active"));
 
-            // 180 2D maps the video at twice its width onto Screen360, which no mode shows (see
-            // the report: updatePlayerMode never activates mSysView360VR).
+            // 180 2D maps the video at twice its width onto Screen360, and shows it alone.
             Select("ButtonPreviousPage", "Button180");
+            Assert.Equal("Screen360", string.Join(" ", screens.Append("Screen360").Where(s => Show(s, "active") == "True")));
             Material sphere = Example.Host.Find("Screen360").GetComponent<Renderer>().material;
             Assert.Same(Example.Host.Find("Screen2D").GetComponent<Renderer>().material.mainTexture, sphere.mainTexture);
             Assert.Equal(2, sphere.GetTextureScale("_MainTex").x);

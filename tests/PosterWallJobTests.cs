@@ -59,15 +59,17 @@ namespace Tests
             JobHost.Video(Path.Combine(Share, "z-film.mp4"), 62);
         }
 
-        // The saved servers as the server manager keeps them: none, or 127.0.0.1 with this password.
-        static void SaveServer(string password)
+        // The saved servers as the server manager keeps them: none, or 127.0.0.1 with this password
+        // (then the other addresses, with the same login).
+        static void SaveServer(string password, params string[] others)
         {
             File.Delete(Servers);
             if (password != null)
             {
                 Directory.CreateDirectory(Files);
-                File.WriteAllText(Servers, "[{\"Ip\":\"127.0.0.1\",\"Domain\":\"\",\"UserName\":\"oblevan\",\"Password\":\"" + password
-                                  + "\",\"Type\":\"smb\",\"Path\":\"/\",\"Port\":-1,\"Sid\":1}]");
+                File.WriteAllText(Servers, "[" + string.Join(",", new[] { "127.0.0.1" }.Concat(others).Select((ip, i) =>
+                    "{\"Ip\":\"" + ip + "\",\"Domain\":\"\",\"UserName\":\"oblevan\",\"Password\":\"" + password
+                    + "\",\"Type\":\"smb\",\"Path\":\"/\",\"Port\":-1,\"Sid\":" + (i + 1) + "}")) + "]");
             }
         }
 
@@ -131,6 +133,12 @@ namespace Tests
             Select("ButtonSmbServer0");
             WaitSmb("videos");
             Assert.False(Shown("ButtonBackToFolder"));
+            EnterTestFolder();
+        }
+
+        // From the share list: the share, then the test folder.
+        static void EnterTestFolder()
+        {
             Select("ButtonSmbFile0");
             WaitFor(() => Shown("ButtonSmbFile0") && Text("ButtonSmbFile0/TextName") != "videos");
             Select(Enumerable.Range(0, 8).Select(i => "ButtonSmbFile" + i).First(t => Shown(t) && Text(t + "/TextName") == "00-posterwall"));
@@ -188,6 +196,16 @@ namespace Tests
             Assert.False(Shown("PanelPosterWall"));
             Assert.False(Shown("ButtonBackToFolder"));
             Assert.Equal("1/1", Text("TextPage"));
+
+            // Back at once and into the folder of one video: the thumbnails of the first folder
+            // that come late show none of its posters.
+            Select("ButtonFolder0");
+            JobHost.Run("back");
+            Select("ButtonFolder1");
+            WaitThumbnails();
+            JobHost.Run("wait 1");
+            Assert.Equal("film.mp4", Text("ButtonPoster0/TextName"));
+            Assert.False(Shown("ButtonPoster1"));
         }
 
         [Fact]
@@ -226,22 +244,29 @@ namespace Tests
         [Fact]
         public void Job18_SmbSourceListsDeletesAndScansServers()
         {
-            SaveServer("oblevan");
+            SaveServer("oblevan", "localhost");
             Start();
             Select("ButtonSmb");
             JobHost.Run("wait 1");
             Assert.True(Shown("PanelRemoteList"));
             Assert.False(Shown("PanelFolderWall"));
             Assert.Equal("127.0.0.1", Text("ButtonSmbServer0/TextName"));
-            Assert.False(Shown("ButtonSmbServer1"));
+            Assert.Equal("localhost", Text("ButtonSmbServer1/TextName"));
+            Assert.False(Shown("ButtonSmbServer2"));
 
             Select("ButtonSmbServer0/ButtonDelete");
             Assert.False(Shown("ButtonSmbServer0"));
-            Assert.Empty(Saved());
+            Assert.Equal("localhost", Assert.Single(Saved()).GetProperty("Ip").GetString());
+
+            // Listed again, the server left is listed once.
+            Select("ButtonLocal", "ButtonSmb");
+            JobHost.Run("wait 1");
+            Assert.Equal("localhost", Text("ButtonSmbServer0/TextName"));
+            Assert.False(Shown("ButtonSmbServer1"));
 
             Select("ButtonScanSmb");
-            WaitFor(() => Shown("ButtonSmbServer0"), 5);
-            Assert.Equal("127.0.0.1", Text("ButtonSmbServer0/TextName"));
+            WaitFor(() => Shown("ButtonSmbServer1"), 5);
+            Assert.Equal("127.0.0.1", Text("ButtonSmbServer1/TextName"));
 
             Select("ButtonLocal");
             Assert.False(Shown("PanelRemoteList"));
@@ -263,8 +288,6 @@ namespace Tests
             Assert.True(Shown("CanvasMovieBrowser"));
 
             Select("ButtonAddSmb");
-            Type("EditorAddr", Loopback);
-            Assert.Equal("127.0.0.1", Text("EditorAddr/Text"));
             Select("EditorDomain", "KeyCaps");
             Assert.Equal("Q", Text("Key11/Text"));
             Select("KeySymbol");
@@ -281,6 +304,14 @@ namespace Tests
             Type("EditorUsername", Oblevan);
             Type("EditorPassword", Oblevan);
 
+            // Without an address the login fails.
+            Select("ButtonOk");
+            WaitFor(() => Shown("CanvasRemoteInfoInput/ShowMessage"), 10);
+            Assert.Equal("Connect Wrong", Text("CanvasRemoteInfoInput/ShowMessage/Message"));
+            Assert.Empty(Saved());
+
+            Type("EditorAddr", Loopback);
+            Assert.Equal("127.0.0.1", Text("EditorAddr/Text"));
             Select("ButtonOk");
             WaitFor(() => !Shown("CanvasRemoteInfoInput"), 10);
             JobHost.Run("wait 0.5");
@@ -350,6 +381,16 @@ namespace Tests
             SaveServer("oblevan");
             Start();
             OpenTestFolder();
+
+            // The server opened again from the list: back from its share goes to the shares.
+            Select("ButtonSmbServer0");
+            WaitSmb("videos");
+            Select("ButtonSmbFile0");
+            WaitFor(() => Shown("ButtonSmbFile0") && Text("ButtonSmbFile0/TextName") != "videos");
+            JobHost.Run("back");
+            WaitSmb("videos");
+
+            EnterTestFolder();
             Select("ButtonSmbFile0");
             WaitSmb("clip.mp4");
 

@@ -146,6 +146,10 @@ namespace LocalPosterWall
                         var tempIntSid = server.Call<AndroidJavaObject>("getSid");
                         remotelist.m_ButtonArray[i].GetComponent<ButtonSmbAttribute>().server.Sid = tempIntSid.Call<int>("intValue");
                     }
+                    for (int i = size; i < remotelist.m_nBtnCount; ++i)
+                    {
+                        remotelist.m_ButtonArray[i].gameObject.SetActive(false);
+                    }
                 }
                 return "call back";
             }), null);

@@ -232,6 +232,7 @@ namespace LocalPosterWall
 
                 if(videoIndex >= m_VideoCount)
                 {
+                    m_ButtonArray[i].gameObject.GetComponent<ButtonPosterAttribute>().m_VideoPath = string.Empty;
                     continue;
                 }
 

@@ -199,6 +199,7 @@ namespace LocalPosterWall
             if (server != null)
             {
                 m_ServerCur = server;
+                m_PathStack.Clear();
             }
             // A path already anywhere in the stack is not pushed again.
             if (!m_PathStack.Contains(path))

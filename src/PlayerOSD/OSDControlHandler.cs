@@ -9,13 +9,14 @@ namespace PlayerOSD
 {
     public class OSDControlHandler : MonoBehaviour
     {
+        // The object of the PlayingHandler, whose m_PlayingCanvas is the canvas shown.
         public GameObject m_PlayingCanvas;
 
         public void OSDControlBtnSelected()
         {
             VDGlobals.OSDShowTime = VDGlobals.OSDShowDefaultTime;
             VDGlobals.TimesOfOSDShowUpdate = 0;
-            m_PlayingCanvas.SetActive(true);
+            m_PlayingCanvas.GetComponent<PlayingHandler>().m_PlayingCanvas.SetActive(true);
             GameObject.Find("MainCamera").GetComponent<Reticle>().Show();
         }
     }

@@ -73,7 +73,7 @@ namespace AndroidStandIn
         public static SMB2Client Login(string host, string domain, string user, string password)
         {
             SMB2Client client = new SMB2Client();
-            if (!client.Connect(host, SMBTransportType.DirectTCPTransport))
+            if (string.IsNullOrEmpty(host) || !client.Connect(host, SMBTransportType.DirectTCPTransport))
             {
                 throw new IOException("cannot connect to " + host);
             }
