@@ -382,9 +382,11 @@ namespace Tests
             Start();
             OpenTestFolder();
 
-            // The server opened again from the list: back from its share goes to the shares.
+            // The server opened again from the list starts at its shares, with the button hidden;
+            // back from its share goes to the shares.
             Select("ButtonSmbServer0");
             WaitSmb("videos");
+            Assert.False(Shown("ButtonBackToFolder"));
             Select("ButtonSmbFile0");
             WaitFor(() => Shown("ButtonSmbFile0") && Text("ButtonSmbFile0/TextName") != "videos");
             JobHost.Run("back");

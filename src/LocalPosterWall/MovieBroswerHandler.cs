@@ -339,6 +339,7 @@ namespace LocalPosterWall
 
             Debug.Log("SmbBtnSelected 11111");
             m_SmbFileWallController.LoadSmbFiles(sender.GetComponent<ButtonSmbAttribute>().server, "/");
+            m_BtnBackToFolder.SetActive(false);
 
 
             var remotelist = m_RemoteListPanel.GetComponent<PanelRemoteListCtroller>();
