@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using System.Diagnostics;
 using System;
 using System.Xml;
+using System.Globalization;
 using System.Collections.Generic;
 using VRStandardAssets.Utils;
 using Debug = UnityEngine.Debug;
@@ -737,7 +738,7 @@ public class OblevanPlayer : MonoBehaviour
             string str_fov = "75";
             GetValueFromXml(doc, "Fov",ref str_fov);
 
-            fieldview =Convert.ToSingle(str_fov);
+            fieldview =Convert.ToSingle(str_fov, CultureInfo.InvariantCulture);
         }
 
         //set fieldview to camera
@@ -1005,16 +1006,16 @@ public class OblevanPlayer : MonoBehaviour
             {
                 Debug.Log("Is custom viewer");
                 //for custom the order must be outer, upper, inner, lower, lens_separation, lens_offset, lens_screenDistance,lens_alignment, distortion_Coef1, distortion_Coef2
-                float[] profile = { System.Convert.ToSingle(m_maxFOV_outer),
-                                    System.Convert.ToSingle(m_maxFOV_upper),
-                                    System.Convert.ToSingle(m_maxFOV_inner),
-                                    System.Convert.ToSingle(m_maxFOV_lower),
-                                    System.Convert.ToSingle(m_lenses_separation) * 0.001f,
-                                    System.Convert.ToSingle(m_lenses_offset) * 0.001f,
-                                    System.Convert.ToSingle(m_lenses_screenDistance) * 0.001f,
-                                    System.Convert.ToSingle(m_lenses_alignment),
-                                    System.Convert.ToSingle(m_distortion_Coef1),
-                                    System.Convert.ToSingle(m_distortion_Coef2)
+                float[] profile = { System.Convert.ToSingle(m_maxFOV_outer, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_maxFOV_upper, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_maxFOV_inner, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_maxFOV_lower, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_lenses_separation, CultureInfo.InvariantCulture) * 0.001f,
+                                    System.Convert.ToSingle(m_lenses_offset, CultureInfo.InvariantCulture) * 0.001f,
+                                    System.Convert.ToSingle(m_lenses_screenDistance, CultureInfo.InvariantCulture) * 0.001f,
+                                    System.Convert.ToSingle(m_lenses_alignment, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_distortion_Coef1, CultureInfo.InvariantCulture),
+                                    System.Convert.ToSingle(m_distortion_Coef2, CultureInfo.InvariantCulture)
                 };
 
                 
@@ -1195,10 +1196,13 @@ public class OblevanPlayer : MonoBehaviour
     {
         mCurrentState = STATE_IDLE;
 
-        mOblevanPlayer.Call("stop");
+        if (mOblevanPlayer != null)
+        {
+            mOblevanPlayer.Call("stop");
 
-        mOblevanPlayer.Call("release");
-        mOblevanPlayer.Call("ntUnSetVideoSurface");
+            mOblevanPlayer.Call("release");
+            mOblevanPlayer.Call("ntUnSetVideoSurface");
+        }
 		IssuePluginEvent(MediaSurfaceEventType.Shutdown);
 
         Timing.StartUpdateCoroutine(coQuit());
@@ -1257,7 +1261,7 @@ public class OblevanPlayer : MonoBehaviour
     {
         if (mCurrentState != STATE_PREPARING && mCurrentState != STATE_ERROR && mCurrentState != STATE_IDLE)
         {
-            if (mOblevanPlayer != null && IsPlaying())
+            if (mOblevanPlayer != null && !IsPlaying())
             {
                 mOblevanPlayer.Call("start");
                 mCurrentState = STATE_PLAYING;
@@ -1395,7 +1399,7 @@ public class OblevanPlayer : MonoBehaviour
 
     void AcceptInfo(string msg)
     {
-        mCurrentState = STATE_ERROR;
+
     }
 
     void AcceptBufferingUpdate(string msg)
@@ -1612,7 +1616,7 @@ public class OblevanPlayer : MonoBehaviour
     }
     public void SetSubtitleBottom(int algin, float pos)
     {
-        mOblevanPlayer.Call("setSubtitleStyle", algin, pos);
+        mOblevanPlayer.Call("setSubtitleBottom", algin, pos);
     }
     public void SetPlaySpeed(float Speed)
     {

@@ -42,34 +42,43 @@ public class SlashScreenController : MonoBehaviour {
         // whatever values it already had.
         if(!(Globals.m_TestInEditor))
         {
-            XmlDocument doc = new XmlDocument();
-            // With no resolver, the document loads without fetching external resources such as
-            // DTDs.
-            doc.XmlResolver = null;
-            doc.Load("/data/data/oblevan.me.phone/files/OblevanVr.xml");
+            // A missing file, tag or number is logged and the player scene still opens; the player
+            // reads its own copy of the settings.
+            try
+            {
+                XmlDocument doc = new XmlDocument();
+                // With no resolver, the document loads without fetching external resources such as
+                // DTDs.
+                doc.XmlResolver = null;
+                doc.Load("/data/data/oblevan.me.phone/files/OblevanVr.xml");
             
            
-            // Each setting is the text of the first element with that tag; if the tag is missing,
-            // Item(0) returns null and reading InnerText throws.
-            sceneMsg.fileUrl = doc.GetElementsByTagName("fileUrl").Item(0).InnerText;
-            sceneMsg.playMode = doc.GetElementsByTagName("playMode").Item(0).InnerText;
-            sceneMsg.subtitleCharset = doc.GetElementsByTagName("subTitleCharset").Item(0).InnerText;
-            sceneMsg.serverIp = doc.GetElementsByTagName("serverIp").Item(0).InnerText;
-            // Convert.ToInt32 throws a FormatException if the text is not an integer.
-            sceneMsg.tcpPort = Convert.ToInt32(doc.GetElementsByTagName("tcpPort").Item(0).InnerText);
+                // Each setting is the text of the first element with that tag; if the tag is missing,
+                // Item(0) returns null and reading InnerText throws.
+                sceneMsg.fileUrl = doc.GetElementsByTagName("fileUrl").Item(0).InnerText;
+                sceneMsg.playMode = doc.GetElementsByTagName("playMode").Item(0).InnerText;
+                sceneMsg.subtitleCharset = doc.GetElementsByTagName("subTitleCharset").Item(0).InnerText;
+                sceneMsg.serverIp = doc.GetElementsByTagName("serverIp").Item(0).InnerText;
+                // Convert.ToInt32 throws a FormatException if the text is not an integer.
+                sceneMsg.tcpPort = Convert.ToInt32(doc.GetElementsByTagName("tcpPort").Item(0).InnerText);
 
 
 
-            sceneMsg.vtxPort = Convert.ToInt32(doc.GetElementsByTagName("vtxPort").Item(0).InnerText);
-            sceneMsg.qualityType = doc.GetElementsByTagName("qualityType").Item(0).InnerText;
-            sceneMsg.quilityCode = Convert.ToInt32(doc.GetElementsByTagName("qualityCode").Item(0).InnerText);
-            sceneMsg.deviceRes = doc.GetElementsByTagName("deviceRes").Item(0).InnerText;
-            sceneMsg.netMode = doc.GetElementsByTagName("netMode").Item(0).InnerText;
-            sceneMsg.deviceName = doc.GetElementsByTagName("deviceName").Item(0).InnerText;
-            sceneMsg.deviceVersion = doc.GetElementsByTagName("deviceVersion").Item(0).InnerText;
-            sceneMsg.clientName = doc.GetElementsByTagName("clientName").Item(0).InnerText;
-            sceneMsg.deviceType = doc.GetElementsByTagName("deviceType").Item(0).InnerText;
-            sceneMsg.decodeMode = Convert.ToInt32(doc.GetElementsByTagName("decodeMode").Item(0).InnerText);
+                sceneMsg.vtxPort = Convert.ToInt32(doc.GetElementsByTagName("vtxPort").Item(0).InnerText);
+                sceneMsg.qualityType = doc.GetElementsByTagName("qualityType").Item(0).InnerText;
+                sceneMsg.quilityCode = Convert.ToInt32(doc.GetElementsByTagName("qualityCode").Item(0).InnerText);
+                sceneMsg.deviceRes = doc.GetElementsByTagName("deviceRes").Item(0).InnerText;
+                sceneMsg.netMode = doc.GetElementsByTagName("netMode").Item(0).InnerText;
+                sceneMsg.deviceName = doc.GetElementsByTagName("deviceName").Item(0).InnerText;
+                sceneMsg.deviceVersion = doc.GetElementsByTagName("deviceVersion").Item(0).InnerText;
+                sceneMsg.clientName = doc.GetElementsByTagName("clientName").Item(0).InnerText;
+                sceneMsg.deviceType = doc.GetElementsByTagName("deviceType").Item(0).InnerText;
+                sceneMsg.decodeMode = Convert.ToInt32(doc.GetElementsByTagName("decodeMode").Item(0).InnerText);
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("settings not read: " + e.Message);
+            }
 
 
             

@@ -103,6 +103,14 @@ namespace Tests
             JobHost.Run("wait 1.1");
             Assert.Equal("00:02:00", Show("TextDuration", "text"));
             Assert.NotEqual("00:00:00", Show("TextPlayTime", "text"));
+
+            // Without the splash's copy of the settings the player still opens, on its own copy.
+            JobHost.Start("SlashScreenScene", JobHost.Settings("fileUrl", Movie));
+            File.Delete("/data/data/oblevan.me.phone/files/OblevanVr.xml");
+            JobHost.Run("wait 4.5");
+            Assert.Equal("OblevanPlayerScene", Engine.ActiveSceneName);
+            UntilPlaying();
+            Assert.Equal("True", Call("IsPlaying"));
         }
 
         // A named viewer (XiaoZai4: 85 degrees for flat videos, not narrow enough to move the screen).
@@ -520,6 +528,14 @@ namespace Tests
         public void Job14PublicCallsReachTheCore()
         {
             Play("qualityCode", "3");
+            // An info message from the core (a buffering notice) leaves the player working, and
+            // Play resumes it from a pause.
+            com.unity3d.player.UnityPlayer.UnitySendMessage("VideoPlayer", "AcceptInfo", "701");
+            JobHost.Run("wait 0.1");
+            Call("Pause");
+            Assert.Equal("False", Call("IsPlaying"));
+            Call("Play");
+            Assert.Equal("True", Call("IsPlaying"));
             Call("SetPlaySpeed 2");
             Assert.Equal("2", Call("GetPlaySpeed"));
             Call("SetSubTitleDelay 1.5");

@@ -271,6 +271,17 @@ namespace Tests
             Select("ButtonLocal");
             Assert.False(Shown("PanelRemoteList"));
             Assert.True(Shown("PanelFolderWall"));
+
+            // More saved servers than buttons: the buttons list the first ones.
+            SaveServer("oblevan", Enumerable.Range(1, 6).Select(i => "host" + i).ToArray());
+            Start();
+            string log = PlayerJobTests.Logged(() =>
+            {
+                Select("ButtonSmb");
+                JobHost.Run("wait 1");
+            });
+            Assert.Equal("host5", Text("ButtonSmbServer5/TextName"));
+            Assert.DoesNotContain("Exception", log);
         }
 
         [Fact]
@@ -359,6 +370,7 @@ namespace Tests
             SaveServer("oblevan");
             Start();
             OpenTestFolder();
+            Assert.True(GameObject.Find("PosterWallSceneMsg").GetComponent<SceneMsg>().m_IsInSmbFilePanel);
             Assert.True(Shown("ButtonBackToFolder"));
             Assert.Equal("1/2", Text("TextPage"));
             Assert.Equal("p7.mp4", Text("ButtonSmbFile7/TextName"));

@@ -97,7 +97,8 @@ namespace LocalPosterWall
                 Debug.Log("MovieBroswerHandler start 22222");
                 //remote source
                 m_RemoteListPanel.SetActive(true);
-                m_SeletedSourceTypeBtn = m_BtnLocal;
+                m_SeletedSourceTypeBtn = m_BtnSmb;
+                m_BtnSmb.GetComponent<Image>().color = m_SeletedColorBtn;
 
 
                 var remotelist = m_RemoteListPanel.GetComponent<PanelRemoteListCtroller>();
@@ -242,7 +243,7 @@ namespace LocalPosterWall
                     m_PosterWallController.gameObject.SetActive(true);
 
                     OVRPlatformMenuExPosterScene.ShowingPanel = OVRPlatformMenuExPosterScene.eShowingPanel.POSTER_PANEL;
-                    m_BtnBackToFolder.SetActive(true);
+                    m_BtnBackToFolder.SetActive(Globals.SdkType != Globals.eSdkType.Oculus);
                 }
                 else
                 {
@@ -279,7 +280,7 @@ namespace LocalPosterWall
                 }
                 else
                 {
-                    m_BtnBackToFolder.SetActive(true);
+                    m_BtnBackToFolder.SetActive(Globals.SdkType != Globals.eSdkType.Oculus);
                 }
 
                 m_SmbFileWallController.UpdateTextPage();
@@ -478,7 +479,7 @@ namespace LocalPosterWall
 
             if (Globals.SdkType != Globals.eSdkType.Oculus)
             {
-                m_BtnBackToFolder.SetActive(true);
+                m_BtnBackToFolder.SetActive(false);
                 m_BtnPrePage.SetActive(true);
                 m_BtnNextPage.SetActive(true);
             }

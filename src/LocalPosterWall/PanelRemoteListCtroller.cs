@@ -100,8 +100,13 @@ namespace LocalPosterWall
 
     class ServerControllerManagerRemoteList : AndroidJavaProxy
     {
+        // Found when the panel's Start makes the proxy, on Unity's thread: the callbacks come on a
+        // Java thread, where the scene cannot be searched.
+        private PanelRemoteListCtroller remotelist;
+
         public ServerControllerManagerRemoteList() : base("oblevan.me.vms.lib.business.IVmsNotifiableControllerUnity")
         {
+            remotelist = GameObject.Find("PanelRemoteList").GetComponent<PanelRemoteListCtroller>();
         }
         public void onError(AndroidJavaObject e, string method)
         {
@@ -115,8 +120,6 @@ namespace LocalPosterWall
         public void runOnUIUnity(AndroidJavaObject value)
         {
             Debug.Log("run on ui Unity 01 ServerControllerManagerRemoteList " + value);
-            var smbList = GameObject.Find("PanelRemoteList");
-            PanelRemoteListCtroller remotelist = smbList.GetComponent<PanelRemoteListCtroller>();
             remotelist.synchronizeInvoke.Invoke(new Func<string>(() =>
             {
                 if (value != null)
@@ -124,7 +127,7 @@ namespace LocalPosterWall
                     remotelist.mSmbserverlist = value;
                     var size = value.Call<int>("size");
                     Debug.Log("size is " + size);
-                    for (int i = 0; i < size; ++i)
+                    for (int i = 0; i < size && i < remotelist.m_nBtnCount; ++i)
                     {
                         var server = value.Call<AndroidJavaObject>("get", i);
                         string ip = server.Call<string>("getIp");
@@ -158,8 +161,6 @@ namespace LocalPosterWall
         public void runOnUIUnity(bool value)
         {
             Debug.Log("run on ui Unity 02 ServerControllerManagerRemoteList" + value);
-            var smbList = GameObject.Find("PanelRemoteList");
-            PanelRemoteListCtroller remotelist = smbList.GetComponent<PanelRemoteListCtroller>();
             remotelist.synchronizeInvoke.Invoke(new Func<string>(() =>
             {
                 if (value)

@@ -273,7 +273,7 @@ namespace LocalPosterWall
                 {  
                     FadeButtons(Globals.SwipeEffectFadeStep);
                     transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MovieStep, transform.localPosition.z);
-                    yield return Globals.SwipeEffectMoveSleepTime;
+                    yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
 

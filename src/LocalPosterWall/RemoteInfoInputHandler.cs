@@ -476,15 +476,22 @@ namespace LocalPosterWall
 
     class ServerControllerInfo : AndroidJavaProxy
     {
-        public ServerControllerInfo() : base("oblevan.me.vms.lib.business.IVmsNotifiableControllerUnity") { }
+        // Found when AddServer makes the proxy, on Unity's thread: the callbacks come on a Java
+        // thread, where the scene cannot be searched.
+        private GameObject mobjServerInfoinput;
+        private RemoteInfoInputHandler serverwall;
+
+        public ServerControllerInfo() : base("oblevan.me.vms.lib.business.IVmsNotifiableControllerUnity")
+        {
+            mobjServerInfoinput = GameObject.Find("CanvasRemoteInfoInput");
+            serverwall = mobjServerInfoinput.GetComponent<RemoteInfoInputHandler>();
+        }
 
         public void onError(AndroidJavaObject e, string method)
         {
             Debug.Log("" + this + " smb something is error");
 
-            GameObject mobjServerInfoinput = GameObject.Find("CanvasRemoteInfoInput");
             Debug.Log("onError 02");
-            RemoteInfoInputHandler serverwall = mobjServerInfoinput.GetComponent<RemoteInfoInputHandler>();
             Debug.Log("onError 03");
             serverwall.synchronizeInvoke.Invoke(new System.Func<string>(() =>
                 {
@@ -513,9 +520,7 @@ namespace LocalPosterWall
         public void runOnUIUnity(bool value)
         {
             Debug.Log("run on ui Unity 02 ServerControllerInfo" + value);
-            GameObject mobjServerInfoinput = GameObject.Find("CanvasRemoteInfoInput");
             Debug.Log("run on ui Unity 02");
-            RemoteInfoInputHandler serverwall = mobjServerInfoinput.GetComponent<RemoteInfoInputHandler>();
             Debug.Log("run on ui Unity 03");
             serverwall.synchronizeInvoke.Invoke(new System.Func<string>(() =>
                 {

@@ -504,7 +504,7 @@ namespace LocalPosterWall
                                                           transform.localPosition.y + MovieStep,
                                                           transform.localPosition.z);
 
-                    yield return Globals.SwipeEffectMoveSleepTime;
+                    yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
 
@@ -667,6 +667,10 @@ namespace LocalPosterWall
                      attr.serverinfo.Type = item.Call<string>("getType");
 
                      smbFileWallController.m_SmbFileList.Add(attr);
+
+                     obj.Dispose();
+                     item.Dispose();
+                     server.Dispose();
 
                  }
 

@@ -176,6 +176,8 @@ namespace PlayerOSD
                 Init();
             }
             m_PageCurrent = 0;
+            m_PlayModePanelPage1.SetActive(true);
+            m_PlayModePanelPage2.SetActive(false);
             SetPageInfoButton();
         }
 

@@ -248,7 +248,7 @@ namespace org.selvetia.player
         public int getSubtitleStyle() { return m_SubtitleStyle; }
         public float GetSubtitlePos() { return m_SubtitlePos; }
 
-        public void setSubtitleStyle(int align, float pos)
+        public void setSubtitleBottom(int align, float pos)
         {
             m_SubtitleAlign = align;
             m_SubtitlePos = pos;

@@ -39,6 +39,12 @@ namespace UnityEngine
             m_Type = javaObject.GetType();
         }
 
+        // Releases the reference to the Java object; here the object is a managed one, so there is
+        // nothing to release.
+        public void Dispose()
+        {
+        }
+
         // "a.b.C", "a/b/C" and "a.b.C$D" name the C# type a.b.C / a.b.C+D.
         private static System.Type FindType(string className)
         {
