@@ -31,7 +31,7 @@ public class OblevanPlayer : MonoBehaviour
 
     private System.Uri      mUri;
 
-    public  static int      SURFACE_SULL_SCREEN;
+    public  static int      SURFACE_FULL_SCREEN;
     public  static int      VIEW_MODE_NORMAL;
 
     public static int       SURFACE_ORIGINAL                    = 1;
@@ -56,7 +56,7 @@ public class OblevanPlayer : MonoBehaviour
     public static int       HARDWARESOLUTION                    = 1;
     public static int       HARDWARESOLUTION_PLUS               = 2;
 
-    public static int       DISPLAY_MODE＿AUTO                  = 0;
+    public static int       DISPLAY_MODE_AUTO                   = 0;
     public static int       DISPLAY_MODE_2D                     = 2;
     public static int       DISPLAY_MODE_3D                     = 1;
     public static string    PLAYMODE_AUTO                       = "AUTO";
@@ -64,7 +64,7 @@ public class OblevanPlayer : MonoBehaviour
     public static string    PLAYMODE_2D                         = "2D";
 
     private string          movieName                           = "oblevanSlash.mp4";
-    private int             mCurrentSize                        = OblevanPlayer.SURFACE_SULL_SCREEN;//initial mCurrentSize = SURFACE_SULL_SCREEN
+    private int             mCurrentSize                        = OblevanPlayer.SURFACE_FULL_SCREEN;//initial mCurrentSize = SURFACE_FULL_SCREEN
     private int             mCurrentState                       = OblevanPlayer.STATE_IDLE; // initial mCurrentState = STATE_IDLE
     private int             mViewMode;
     private string          subtitle_char                       = "utf-8";
@@ -114,7 +114,7 @@ public class OblevanPlayer : MonoBehaviour
 
     private string          mediaFullPath                       = string.Empty;
     private int             currentDecode                       = HARDWARESOLUTION;
-    private int             displayMode                         = DISPLAY_MODE＿AUTO;
+    private int             displayMode                         = DISPLAY_MODE_AUTO;
     private GameObject      PersistantObject;
     public  Material        m_GrassSkybox                       = null;
     public  Material        m_DefaultSkybox                     = null;
@@ -240,7 +240,6 @@ public class OblevanPlayer : MonoBehaviour
                 Mesh Domemesh = new Mesh();
                 Domemesh.name = "dome";
                 Domemesh.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                int[] ts = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
 
@@ -255,7 +254,6 @@ public class OblevanPlayer : MonoBehaviour
                 Mesh Domemesh1 = new Mesh();
                 Domemesh1.name = "dome";
                 Domemesh1.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                int[] ts1 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh1.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh1.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                 mLeftScreen = mSysView180VRA;
@@ -272,7 +270,6 @@ public class OblevanPlayer : MonoBehaviour
                 Mesh Domemesh2 = new Mesh();
                 Domemesh2.name = "dome";
                 Domemesh2.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                int[] ts2 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh2.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh2.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                 mLeftScreen = mSysView180VRA;
@@ -302,7 +299,6 @@ public class OblevanPlayer : MonoBehaviour
                 Mesh Domemesh3 = new Mesh();
                 Domemesh3.name = "dome";
                 Domemesh3.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                int[] ts3 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh3.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh3.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                 mLeftScreen = mSysView180VRA;
@@ -327,7 +323,6 @@ public class OblevanPlayer : MonoBehaviour
                 Mesh Domemesh4 = new Mesh();
                 Domemesh4.name = "dome";
                 Domemesh4.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                int[] ts4 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh4.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                 Domemesh4.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                 mLeftScreen = mSysView180VRA;
@@ -375,7 +370,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -392,7 +386,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -412,7 +405,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])mDomeProj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])mDomeProj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])mDomeProj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -440,7 +432,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])fulldomeproj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])fulldomeproj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -459,7 +450,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])fulldomeproj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])fulldomeproj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -481,7 +471,6 @@ public class OblevanPlayer : MonoBehaviour
                         Mesh Domemesh5 = new Mesh();
                         Domemesh5.name = "dome";
                         Domemesh5.vertices = (Vector3[])fulldomeproj.mVertices.ToArray(typeof(Vector3));
-                        int[] ts5 = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.triangles = (int[])fulldomeproj.mTriangles.ToArray(typeof(int));
                         Domemesh5.uv = (Vector2[])fulldomeproj.mUV.ToArray(typeof(Vector2));
                         mLeftScreen = mSysView180VRA;
@@ -563,14 +552,14 @@ public class OblevanPlayer : MonoBehaviour
 
     void GetValueFromXml(XmlDocument doc,string eleName, ref string value)
     {
-        XmlNode nodeType360 = doc.GetElementsByTagName(eleName).Item(0);
-        if (nodeType360 == null)
+        XmlNode node = doc.GetElementsByTagName(eleName).Item(0);
+        if (node == null)
         {
             Debug.LogError(eleName + " is null");
         }
         else
         {
-            value = nodeType360.InnerText;
+            value = node.InnerText;
         }
 
         Debug.Log(eleName + ":" + value);
@@ -582,16 +571,16 @@ public class OblevanPlayer : MonoBehaviour
         float fieldview = 75;
         string type360 = "vr_non_360_video";
         GetValueFromXml(doc, "type360", ref type360);
-        bool bitem1fieldview = false;
+        bool bNon360Video = false;
 
         if (type360 == "vr_non_360_video")
         {
-            bitem1fieldview = true;
+            bNon360Video = true;
         }
         GetValueFromXml(doc, "vrdevice",ref vrdevice);
         if (vrdevice == "BaoFengMoJing4s")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 60;
             }
@@ -603,7 +592,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "BaoFengMoJing4")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 96;
             }
@@ -615,7 +604,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "BaoFengMoJing3PA")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 96;
             }
@@ -627,7 +616,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "BaoFengMoJing3PB")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 60;
             }
@@ -639,7 +628,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "QianHuan2")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 60;
             }
@@ -651,7 +640,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "XiaoZai4")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 85;
             }
@@ -663,7 +652,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "DaPengKanKan3")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 96;
             }
@@ -678,7 +667,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "YiShi")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 96;
             }
@@ -705,7 +694,7 @@ public class OblevanPlayer : MonoBehaviour
         }
         else if (vrdevice == "LingVR")
         {
-            if (bitem1fieldview)
+            if (bNon360Video)
             {
                 fieldview = 65;
             }
@@ -1032,10 +1021,10 @@ public class OblevanPlayer : MonoBehaviour
 
 
         string strMedia = GetOblevanPlayerObject().Call<string>("GetMeidaInfo", fileUrl);
-        string[] strArragy = strMedia.Split(',');
+        string[] strArray = strMedia.Split(',');
 
-        int videoWidth = Convert.ToInt32(strArragy[0]);
-        int videoHeight = Convert.ToInt32(strArragy[1]);
+        int videoWidth = Convert.ToInt32(strArray[0]);
+        int videoHeight = Convert.ToInt32(strArray[1]);
         Debug.Log("GetMeidaInfo:video width" + videoWidth);
         Debug.Log("GetMeidaInfo:video height" + videoHeight);
         
@@ -1238,7 +1227,7 @@ public class OblevanPlayer : MonoBehaviour
         if(resetObj!=null)
         {
             GameObject cameraObj = GameObject.Find("MainCamera");
-            resetObj.transform.position = new Vector3(cameraObj.transform.position.x, cameraObj.transform.position.y, cameraObj.transform.position.z);
+            resetObj.transform.position = cameraObj.transform.position;
             resetObj.transform.rotation = cameraObj.transform.rotation;
             resetObj.transform.Translate(0, 0, 1);
             resetObj.transform.position = new Vector3(resetObj.transform.position.x, cameraObj.transform.position.y-1, resetObj.transform.position.z);
@@ -1303,8 +1292,7 @@ public class OblevanPlayer : MonoBehaviour
     {
         if (mOblevanPlayer != null && mCurrentState != STATE_PREPARING && mCurrentState != STATE_ERROR && mCurrentState != STATE_IDLE)
         {
-            long ret = mOblevanPlayer.Call<long>("getDuration");
-            return ret;
+            return mOblevanPlayer.Call<long>("getDuration");
         }
 
         return 0;
@@ -1426,7 +1414,7 @@ public class OblevanPlayer : MonoBehaviour
                 mOblevanPlayer.Call("SetViewMode", VIEW_MODE_ORIGINAL);
             }
         }
-        else if (CurrentSize == SURFACE_SULL_SCREEN && mOblevanPlayer != null)
+        else if (CurrentSize == SURFACE_FULL_SCREEN && mOblevanPlayer != null)
         {
             mOblevanPlayer.Call("SetViewMode", VIEW_MODE_NORMAL);
         }
@@ -1668,7 +1656,6 @@ public class OblevanPlayer : MonoBehaviour
 
     public void SetTitle(string title)
     {
-        title = title;
 
     }
 
