@@ -91,7 +91,7 @@ public class PlayingHandler : MonoBehaviour
     /// <summary>
     /// Starts true, so the first press of the play button pauses.
     /// </summary>
-    bool m_IsPLaying = true;
+    bool m_IsPlaying = true;
     bool m_IsVolumeMute = false;
     /// <summary>
     /// Slider volume saved when muting, later restored on unmute or used as the start point of the
@@ -298,7 +298,7 @@ public class PlayingHandler : MonoBehaviour
             float timeValue = GetHitPlaySliderValue();
             // The slider value is in seconds; multiplying by 10,000,000 ticks per second builds a
             // DateTime that can be formatted. For example, 3725 seconds shows 01:02:05.
-            m_ShowTimeText.text = System.Convert.ToDateTime(new System.DateTime(((int)timeValue) * 10000000L)).ToString("HH:mm:ss");
+            m_ShowTimeText.text = new System.DateTime(((int)timeValue) * 10000000L).ToString("HH:mm:ss");
             Transform parentTransform = m_ShowTimeBtn.transform.parent;
             Vector3 localPos = parentTransform.InverseTransformPoint(m_PlaySliderHit.point);
             localPos.y += 30;
@@ -376,7 +376,7 @@ public class PlayingHandler : MonoBehaviour
                 // and the camera, so it appears ahead of the current view.
                 if (VDGlobals.IsOSDMoveShow())
                 {
-                    m_OSDControlCanvas.transform.position = new Vector3(m_CameraMain.transform.position.x, m_CameraMain.transform.position.y, m_CameraMain.transform.position.z);
+                    m_OSDControlCanvas.transform.position = m_CameraMain.transform.position;
                     m_OSDControlCanvas.transform.rotation = m_CameraMain.transform.rotation;
                     m_OSDControlCanvas.transform.Translate(0f, 2f, VDGlobals.OSDNowPosition.z- m_CameraMain.transform.position.z);
                 }
@@ -407,10 +407,10 @@ public class PlayingHandler : MonoBehaviour
             return;
         }
         Image playBtnImage = m_PlayBtn.GetComponentInChildren<Image>();
-        if (m_IsPLaying)
+        if (m_IsPlaying)
         {
             m_VDPLayer.Pause();
-            m_IsPLaying = false;
+            m_IsPlaying = false;
             playBtnImage.overrideSprite = Resources.Load<Sprite>("OSDDynamic/osd_button_play");
 
             if (!m_PlaySettingHandler.IsLightOn)
@@ -422,7 +422,7 @@ public class PlayingHandler : MonoBehaviour
         else
         {
             m_VDPLayer.Resume();
-            m_IsPLaying = true;
+            m_IsPlaying = true;
             playBtnImage.overrideSprite = Resources.Load<Sprite>("OSDDynamic/osd_button_pause");
 
             if (m_PlaySettingHandler.IsLightOn)
@@ -714,12 +714,11 @@ public class PlayingHandler : MonoBehaviour
     /// </summary>
     float GetHitVolumeSliderValue()
     {
-        RaycastHit volumeSliderHit = m_VolumeSliderHit;
-        Vector3 localPos = m_VolumeSlider.transform.InverseTransformPoint(volumeSliderHit.point);
+        Vector3 localPos = m_VolumeSlider.transform.InverseTransformPoint(m_VolumeSliderHit.point);
         RectTransform rt = m_VolumeSlider.GetComponent<RectTransform>();
         double volumeSliderHeight = rt.rect.height;
-        double valueWidth = (volumeSliderHeight * 0.5f + localPos.y) / volumeSliderHeight;
-        float returnValue = ((float)valueWidth) * m_VolumeSlider.maxValue;
+        double valueHeight = (volumeSliderHeight * 0.5f + localPos.y) / volumeSliderHeight;
+        float returnValue = ((float)valueHeight) * m_VolumeSlider.maxValue;
 
         return returnValue;
     }

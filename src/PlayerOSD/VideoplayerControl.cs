@@ -63,9 +63,9 @@ public class VideoplayerControl : MonoBehaviour
                 VDGlobals.TimesOfOSDShowUpdate++;
                 m_IsOsdOffset = true;
 
-                m_PlaySettingCanvas.transform.position = new Vector3(m_CameraMain.transform.position.x, m_CameraMain.transform.position.y, m_CameraMain.transform.position.z);
-                m_VisualChartCanvas.transform.position = new Vector3(m_CameraMain.transform.position.x, m_CameraMain.transform.position.y, m_CameraMain.transform.position.z);
-                m_PlayingCanvas.transform.position = new Vector3(m_CameraMain.transform.position.x, m_CameraMain.transform.position.y, m_CameraMain.transform.position.z);
+                m_PlaySettingCanvas.transform.position = m_CameraMain.transform.position;
+                m_VisualChartCanvas.transform.position = m_CameraMain.transform.position;
+                m_PlayingCanvas.transform.position = m_CameraMain.transform.position;
 
                 m_PlaySettingCanvas.transform.rotation = m_CameraMain.transform.rotation;
                 m_VisualChartCanvas.transform.rotation = m_CameraMain.transform.rotation;
@@ -101,8 +101,8 @@ public class VideoplayerControl : MonoBehaviour
 		long duration=m_VDPLayer.GetDuration()/1000;
 		// Seconds times 10,000,000 ticks builds a DateTime for HH:mm:ss text; 90 seconds shows
 		// 00:01:30.
-		m_Playtimetxt.text =System.Convert.ToDateTime( new System.DateTime(curtime*10000000)).ToString("HH:mm:ss");
-		m_Durationtxt.text = System.Convert.ToDateTime(new System.DateTime(duration*10000000)).ToString("HH:mm:ss");
+		m_Playtimetxt.text =new System.DateTime(curtime*10000000).ToString("HH:mm:ss");
+		m_Durationtxt.text = new System.DateTime(duration*10000000).ToString("HH:mm:ss");
 		// If the duration was 0 at Start, the slider maximum is raised once the position passes
 		// it.
 		if (m_PlaySlider.maxValue<m_VDPLayer.GetCurrentPosition()/1000) {
