@@ -109,14 +109,14 @@ namespace LocalPosterWall
         {
             for (int i = 0; i < m_ButtonItemsCount; i++)
             {
-                Color j = new Color(1f, 1f, 1f, m_ButtonArray[i].gameObject.GetComponent<Image>().color.a + FadeStep);
-                m_ButtonArray[i].gameObject.GetComponent<Image>().color = j;
-                m_ButtonArray[i].transform.FindChild("ImageTextShadow").GetComponent<Image>().color = j;
-                m_ButtonArray[i].transform.FindChild("TextName").GetComponent<Text>().color = j;
+                Color color = new Color(1f, 1f, 1f, m_ButtonArray[i].gameObject.GetComponent<Image>().color.a + FadeStep);
+                m_ButtonArray[i].gameObject.GetComponent<Image>().color = color;
+                m_ButtonArray[i].transform.FindChild("ImageTextShadow").GetComponent<Image>().color = color;
+                m_ButtonArray[i].transform.FindChild("TextName").GetComponent<Text>().color = color;
                 var FocusEdge = m_ButtonArray[i].transform.FindChild("ImageFocusEdge");
                 if (FocusEdge != null)
                 {
-                    FocusEdge.GetComponent<Image>().color = j;
+                    FocusEdge.GetComponent<Image>().color = color;
                 }
             }
         }
@@ -130,14 +130,14 @@ namespace LocalPosterWall
         {
             UpdateSwipeBar();
 
-            float MovieStep = 0;
+            float MoveStep = 0;
             if (m_SwipeDir == VRInput.SwipeDirection.DOWN)
             {
-                MovieStep = -Globals.SwipeEffectMoveStep;
+                MoveStep = -Globals.SwipeEffectMoveStep;
             }
             else
             {
-                MovieStep = Globals.SwipeEffectMoveStep;
+                MoveStep = Globals.SwipeEffectMoveStep;
             }
 
             if (m_SwipeDir == VRInput.SwipeDirection.DOWN || m_SwipeDir == VRInput.SwipeDirection.UP)
@@ -145,7 +145,7 @@ namespace LocalPosterWall
                 for (int i = 0; i < Globals.SwipeEffectMaxMoveTimes; i++)
                 {
                     FadeButtons(-Globals.SwipeEffectFadeStep);
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MovieStep, transform.localPosition.z);
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MoveStep, transform.localPosition.z);
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
@@ -188,12 +188,12 @@ namespace LocalPosterWall
             {
                 m_SwipeDir = VRInput.SwipeDirection.NONE;
 
-                transform.localPosition = new Vector3(transform.localPosition.x, m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MovieStep, transform.localPosition.z);
+                transform.localPosition = new Vector3(transform.localPosition.x, m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MoveStep, transform.localPosition.z);
 
                 for (int i = 0; i < Globals.SwipeEffectMaxMoveTimes; i++)
                 {
                     FadeButtons(Globals.SwipeEffectFadeStep);
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MovieStep, transform.localPosition.z);
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MoveStep, transform.localPosition.z);
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
@@ -237,8 +237,8 @@ namespace LocalPosterWall
             {
                 if (m_PageCount > 1)
                 {
-                    var positonY = m_swipeBarHandle.transform.localPosition;
-                    m_swipeBarHandle.transform.localPosition = new Vector3(positonY.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
+                    var vtPos = m_swipeBarHandle.transform.localPosition;
+                    m_swipeBarHandle.transform.localPosition = new Vector3(vtPos.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
                     m_swipeBar.SetActive(true);
                 }
                 else

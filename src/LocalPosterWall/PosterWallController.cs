@@ -140,7 +140,7 @@ namespace LocalPosterWall
 
             if (m_PageCount > 1) 
             {
-                if(Globals.SdkType != 0)
+                if(Globals.SdkType != Globals.eSdkType.Oculus)
                 {
                     var handlebarHeight = m_swipeBar.GetComponent<RectTransform> ().sizeDelta.y;
                     var handle = m_swipeBarHandle.GetComponent<RectTransform>();
@@ -159,14 +159,14 @@ namespace LocalPosterWall
         {
             for (int i = 0; i < m_ButtonItemsCount; i++)
             {                   
-                Color j = new Color(1f, 1f, 1f, m_ButtonArray[i].gameObject.GetComponent<Image>().color.a + FadeStep);
-                m_ButtonArray[i].gameObject.GetComponent<Image>().color = j;
-                m_ButtonArray[i].transform.FindChild("ImageTextShadow").GetComponent<Image>().color = j;               
-                m_ButtonArray[i].transform.FindChild("TextName").GetComponent<Text>().color = j;
+                Color color = new Color(1f, 1f, 1f, m_ButtonArray[i].gameObject.GetComponent<Image>().color.a + FadeStep);
+                m_ButtonArray[i].gameObject.GetComponent<Image>().color = color;
+                m_ButtonArray[i].transform.FindChild("ImageTextShadow").GetComponent<Image>().color = color;               
+                m_ButtonArray[i].transform.FindChild("TextName").GetComponent<Text>().color = color;
                 var FocusEdge = m_ButtonArray[i].transform.FindChild("ImageFocusEdge");
                 if(FocusEdge != null)
                 {
-                    FocusEdge.GetComponent<Image>().color = j;
+                    FocusEdge.GetComponent<Image>().color = color;
                 }
             
             }
@@ -184,22 +184,22 @@ namespace LocalPosterWall
 #region CODE_UPDATE_SWIPE_BAR
             if (m_PageCount > 1)
             {
-                if(Globals.SdkType != 0)
+                if(Globals.SdkType != Globals.eSdkType.Oculus)
                 {
-                    var positonY = m_swipeBarHandle.transform.localPosition;
-                    m_swipeBarHandle.transform.localPosition = new Vector3 (positonY.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
+                    var vtPos = m_swipeBarHandle.transform.localPosition;
+                    m_swipeBarHandle.transform.localPosition = new Vector3 (vtPos.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
                 }
             }
 #endregion
 
-            float MovieStep = 0;
+            float MoveStep = 0;
             if (m_SwipeDir == VRInput.SwipeDirection.DOWN)
             {
-                MovieStep = -Globals.SwipeEffectMoveStep;
+                MoveStep = -Globals.SwipeEffectMoveStep;
             }
             else
             {
-                MovieStep = Globals.SwipeEffectMoveStep;
+                MoveStep = Globals.SwipeEffectMoveStep;
             }
 
             if (m_SwipeDir == VRInput.SwipeDirection.DOWN || m_SwipeDir == VRInput.SwipeDirection.UP)
@@ -207,7 +207,7 @@ namespace LocalPosterWall
                 for (int i = 0; i < Globals.SwipeEffectMaxMoveTimes; i++)
                 {  
                     FadeButtons(-Globals.SwipeEffectFadeStep);
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MovieStep, transform.localPosition.z);
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MoveStep, transform.localPosition.z);
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
@@ -267,12 +267,12 @@ namespace LocalPosterWall
             {
                 m_SwipeDir = VRInput.SwipeDirection.NONE;
                 
-                transform.localPosition = new Vector3(transform.localPosition.x, m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MovieStep, transform.localPosition.z);
+                transform.localPosition = new Vector3(transform.localPosition.x, m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MoveStep, transform.localPosition.z);
                 
                 for (int i = 0; i < Globals.SwipeEffectMaxMoveTimes; i++)
                 {  
                     FadeButtons(Globals.SwipeEffectFadeStep);
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MovieStep, transform.localPosition.z);
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y + MoveStep, transform.localPosition.z);
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
                 }
             }
@@ -312,12 +312,12 @@ namespace LocalPosterWall
 
         public void UpdateSwipeBar()
         {
-            if(Globals.SdkType != 0)
+            if(Globals.SdkType != Globals.eSdkType.Oculus)
             {
                 if (m_PageCount > 1) 
                 {
-                    var positonY = m_swipeBarHandle.transform.localPosition;
-                    m_swipeBarHandle.transform.localPosition = new Vector3 (positonY.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
+                    var vtPos = m_swipeBarHandle.transform.localPosition;
+                    m_swipeBarHandle.transform.localPosition = new Vector3 (vtPos.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
                     m_swipeBar.SetActive (true);
                 } 
                 else 
