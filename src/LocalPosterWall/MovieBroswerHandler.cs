@@ -380,7 +380,7 @@ namespace LocalPosterWall
                 var strVideoPath = sender.GetComponent<ButtonSmbFileAttribute>().path;
                 m_sceneMsg.m_ServerInfo = sender.GetComponent<ButtonSmbFileAttribute>().serverinfo;
 
-                m_sceneMsg.m_ServerFolderPath = m_SmbFileWallController.GetComponent<SmbFileWallController>().m_PathStack.Pop();
+                m_sceneMsg.m_ServerFolderPath = m_SmbFileWallController.m_PathStack.Pop();
                 Debug.Log("ip is " + sender.GetComponent<ButtonSmbFileAttribute>().serverinfo.Ip +
                     "path is " + m_sceneMsg.m_ServerFolderPath);
                 Timing.StartUpdateCoroutine(coSmbFileSelected(strVideoPath));

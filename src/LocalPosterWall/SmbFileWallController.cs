@@ -125,9 +125,9 @@ namespace LocalPosterWall
             // From here on, paging uses the real button count.
             m_ButtonItemsCount = m_ButtonArray.Length;
 
-            GameObject GameManagerObject = GameObject.Find("PosterWallSceneMsg");
+            GameObject sceneMsgObject = GameObject.Find("PosterWallSceneMsg");
             // Needs an active object named PosterWallSceneMsg that carries a SceneMsg.
-            m_SceneMsg = GameManagerObject.GetComponent<SceneMsg>(); 
+            m_SceneMsg = sceneMsgObject.GetComponent<SceneMsg>(); 
 
             // no items at present
             for (int i = 0; i < m_ButtonItemsCount; i ++)
@@ -337,10 +337,10 @@ namespace LocalPosterWall
                 m_ButtonArray[i].gameObject.GetComponent<Image>().color = tmpColor;
                 m_ButtonArray[i].transform.FindChild("TextName").GetComponent<Text>().color = tmpColor;
 
-                var tmpF = m_ButtonArray[i].transform.FindChild("ImageFocusEdge");
-                if (tmpF != null)
+                var focusEdge = m_ButtonArray[i].transform.FindChild("ImageFocusEdge");
+                if (focusEdge != null)
                 {
-                    tmpF.GetComponent<Image>().color = tmpColor;
+                    focusEdge.GetComponent<Image>().color = tmpColor;
                 }
             }
         }
@@ -365,17 +365,17 @@ namespace LocalPosterWall
                 m_swipeBarHandle.transform.localPosition = new Vector3(vtPos.x, -m_swipeBarHandleHeight * m_CurrentPageIndex);
             }
 
-            float MovieStep = 0f;
+            float MoveStep = 0f;
 
             // DOWN (from NextPage) moves the panel down and any other direction moves it up; the
             // same sign is reused for the slide-in.
             if (m_SwipeDir == VRInput.SwipeDirection.DOWN)
             {
-                MovieStep = -Globals.SwipeEffectMoveStep;
+                MoveStep = -Globals.SwipeEffectMoveStep;
             }
             else
             {
-                MovieStep = Globals.SwipeEffectMoveStep;
+                MoveStep = Globals.SwipeEffectMoveStep;
             }
 
             // swipe effect
@@ -389,7 +389,7 @@ namespace LocalPosterWall
                     FadeButtons(-Globals.SwipeEffectFadeStep);
 
                     transform.localPosition = new Vector3(transform.localPosition.x,
-                                                          transform.localPosition.y + MovieStep,
+                                                          transform.localPosition.y + MoveStep,
                                                           transform.localPosition.z);
 
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
@@ -490,7 +490,7 @@ namespace LocalPosterWall
 
                 //更新了翻页，纠正前面翻页小小的值
                 transform.localPosition = new Vector3(transform.localPosition.x,
-                                                      m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MovieStep,
+                                                      m_OrigPanelY + Globals.SwipeEffectMaxMoveTimes * -MoveStep,
                                                       transform.localPosition.z);
 
                 // Slide-in: the panel jumps to the far side of its start and steps back while the
@@ -501,7 +501,7 @@ namespace LocalPosterWall
                     FadeButtons(Globals.SwipeEffectFadeStep);
 
                     transform.localPosition = new Vector3(transform.localPosition.x,
-                                                          transform.localPosition.y + MovieStep,
+                                                          transform.localPosition.y + MoveStep,
                                                           transform.localPosition.z);
 
                     yield return Timing.WaitForSeconds(Globals.SwipeEffectMoveSleepTime);
@@ -521,7 +521,7 @@ namespace LocalPosterWall
             // becomes /. The path must end in '/' and have a segment before it.
             string curpath = m_PathStack.Pop();
 
-            string uppath = (curpath.Substring(0, curpath.LastIndexOf('/', curpath.Length - 2))) + "/";
+            string uppath = curpath.Substring(0, curpath.LastIndexOf('/', curpath.Length - 2)) + "/";
             Debug.Log("goxxxxxxxxxxxxxxxxxxxxxxxxx up uppath " + uppath);
             // Null keeps the current server; LoadSmbFiles pushes the parent only if it is not
             // already in the stack.
@@ -621,12 +621,12 @@ namespace LocalPosterWall
             Debug.Log("size1 is " + value);
 
             // Needs the active object named PanelSmbFileWall to carry the controller.
-            GameObject GameManagerObject = GameObject.Find("PanelSmbFileWall");
+            GameObject panelObject = GameObject.Find("PanelSmbFileWall");
 
             Debug.Log("run on ui Unity 02");
 
 
-            SmbFileWallController smbFileWallController = GameManagerObject.GetComponent<SmbFileWallController>(); 
+            SmbFileWallController smbFileWallController = panelObject.GetComponent<SmbFileWallController>(); 
 
 
             Debug.Log("run on ui Unity 03");
@@ -645,32 +645,32 @@ namespace LocalPosterWall
 
                  for (int i = 0; i < size; i++)
                  {
-                     AndroidJavaObject server = value.Call<AndroidJavaObject>("get", i);
+                     AndroidJavaObject file = value.Call<AndroidJavaObject>("get", i);
 
                      ButtonSmbFileAttribute attr = new ButtonSmbFileAttribute();
-                     attr.name = server.Call<string>("getName");
-                     attr.path = server.Call<string>("getPath");
-                     attr.isDirectory = server.Call<bool>("isDirectory");
+                     attr.name = file.Call<string>("getName");
+                     attr.path = file.Call<string>("getPath");
+                     attr.isDirectory = file.Call<bool>("isDirectory");
 
 
-                     AndroidJavaObject item = server.Call<AndroidJavaObject>("getServer");
+                     AndroidJavaObject server = file.Call<AndroidJavaObject>("getServer");
 
-                     attr.serverinfo.Ip = item.Call<string>("getIp");
-                     attr.serverinfo.Domain = item.Call<string>("getDomain");
-                     attr.serverinfo.UserName = item.Call<string>("getUserName");
-                     attr.serverinfo.PassWord = item.Call<string>("getPassword");
-                     attr.serverinfo.Path = item.Call<string>("getPath");
+                     attr.serverinfo.Ip = server.Call<string>("getIp");
+                     attr.serverinfo.Domain = server.Call<string>("getDomain");
+                     attr.serverinfo.UserName = server.Call<string>("getUserName");
+                     attr.serverinfo.PassWord = server.Call<string>("getPassword");
+                     attr.serverinfo.Path = server.Call<string>("getPath");
 
                      // The port comes back as a boxed Integer and is unwrapped with intValue.
-                     AndroidJavaObject obj = item.Call<AndroidJavaObject>("getPort");
-                     attr.serverinfo.Port = obj.Call<int>("intValue");
-                     attr.serverinfo.Type = item.Call<string>("getType");
+                     AndroidJavaObject port = server.Call<AndroidJavaObject>("getPort");
+                     attr.serverinfo.Port = port.Call<int>("intValue");
+                     attr.serverinfo.Type = server.Call<string>("getType");
 
                      smbFileWallController.m_SmbFileList.Add(attr);
 
-                     obj.Dispose();
-                     item.Dispose();
+                     port.Dispose();
                      server.Dispose();
+                     file.Dispose();
 
                  }
 
@@ -680,7 +680,7 @@ namespace LocalPosterWall
              }), null);
         }
 
-        public void runOnUIUnity(System.Boolean value)
+        public void runOnUIUnity(bool value)
         {
             Debug.Log("run on ui Unity 02"+ value);
         }
