@@ -25,7 +25,7 @@ namespace LocalPosterWall
             {
                 GameObject sceneMsg  = GameObject.Find("PosterWallSceneMsg");
                 SceneMsg msg = sceneMsg.GetComponent<SceneMsg>();
-                msg.m_IsInSmbFilePanel = (value == eShowingPanel.SMB_FILE_PANEL) ? true : false;
+                msg.m_IsInSmbFilePanel = value == eShowingPanel.SMB_FILE_PANEL;
 
                 g_eShowingPanel = value;
             }

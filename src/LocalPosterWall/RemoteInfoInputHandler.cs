@@ -195,8 +195,8 @@ namespace LocalPosterWall
 
 
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject ctx = jo.Call<AndroidJavaObject>("getApplicationContext");
+            AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject ctx = activity.Call<AndroidJavaObject>("getApplicationContext");
             mServerManager = new AndroidJavaObject("oblevan.me.vms.lib.business.ServerManagerUnity", ctx);
 
             mServerManager.Call("setController", new ServerControllerManager());
@@ -408,13 +408,13 @@ namespace LocalPosterWall
 
         public void KeyDeleteSelected()
         {
-            string keyEditorTempTextOfStr = m_SelectedEditorText.text;
-            if (string.IsNullOrEmpty(keyEditorTempTextOfStr))
+            string text = m_SelectedEditorText.text;
+            if (string.IsNullOrEmpty(text))
             {
                 return;
             }
-            keyEditorTempTextOfStr = keyEditorTempTextOfStr.Substring(0, keyEditorTempTextOfStr.Length - 1);
-            m_SelectedEditorText.text = keyEditorTempTextOfStr;
+            text = text.Substring(0, text.Length - 1);
+            m_SelectedEditorText.text = text;
         }
 
         public void OkCancelBtnSelected(GameObject sender)
@@ -427,20 +427,20 @@ namespace LocalPosterWall
         public void OkBtnSelected(GameObject sender)
         {
 
-            Server msmbserverstrTemp = new Server();
+            Server serverInfo = new Server();
             Text ipText = this.m_AddrOfEditor.GetComponentInChildren<Text>();
-            msmbserverstrTemp.Ip = ipText.text;
+            serverInfo.Ip = ipText.text;
             Text domainText = this.m_DomainOfEditor.GetComponentInChildren<Text>();
-            msmbserverstrTemp.Domain = domainText.text;
+            serverInfo.Domain = domainText.text;
             Text usernameText = this.m_UsernameOfEditor.GetComponentInChildren<Text>();
-            msmbserverstrTemp.UserName = usernameText.text;
+            serverInfo.UserName = usernameText.text;
             Text passwordText = this.m_PasswordOfEditor.GetComponentInChildren<Text>();
-            msmbserverstrTemp.PassWord = passwordText.text;
-            msmbserverstrTemp.Port = -1;
-            msmbserverstrTemp.Path = "/";
-            msmbserverstrTemp.Type = "smb";
-            Debug.Log("ip " + msmbserverstrTemp.Ip + " domain " + msmbserverstrTemp.Domain + " username " + msmbserverstrTemp.UserName);
-            AddServer(msmbserverstrTemp);
+            serverInfo.PassWord = passwordText.text;
+            serverInfo.Port = -1;
+            serverInfo.Path = "/";
+            serverInfo.Type = "smb";
+            Debug.Log("ip " + serverInfo.Ip + " domain " + serverInfo.Domain + " username " + serverInfo.UserName);
+            AddServer(serverInfo);
         }
 
 
@@ -459,8 +459,8 @@ namespace LocalPosterWall
             m_Serverobj.Call("setPath", server.Path);
 
             AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject ctx = jo.Call<AndroidJavaObject>("getApplicationContext");
+            AndroidJavaObject activity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject ctx = activity.Call<AndroidJavaObject>("getApplicationContext");
 
             Debug.Log("start 11111111111111111122222222");
             AndroidJavaObject serverInfoManager = new AndroidJavaObject("oblevan.me.vms.lib.business.ServerInfoManagerUnity", ctx);
@@ -479,12 +479,12 @@ namespace LocalPosterWall
         // Found when AddServer makes the proxy, on Unity's thread: the callbacks come on a Java
         // thread, where the scene cannot be searched.
         private GameObject mobjServerInfoinput;
-        private RemoteInfoInputHandler serverwall;
+        private RemoteInfoInputHandler inputHandler;
 
         public ServerControllerInfo() : base("oblevan.me.vms.lib.business.IVmsNotifiableControllerUnity")
         {
             mobjServerInfoinput = GameObject.Find("CanvasRemoteInfoInput");
-            serverwall = mobjServerInfoinput.GetComponent<RemoteInfoInputHandler>();
+            inputHandler = mobjServerInfoinput.GetComponent<RemoteInfoInputHandler>();
         }
 
         public void onError(AndroidJavaObject e, string method)
@@ -493,12 +493,12 @@ namespace LocalPosterWall
 
             Debug.Log("onError 02");
             Debug.Log("onError 03");
-            serverwall.synchronizeInvoke.Invoke(new System.Func<string>(() =>
+            inputHandler.synchronizeInvoke.Invoke(new System.Func<string>(() =>
                 {
-                    Debug.Log("onError 003" + serverwall.mShowMessage);
-                    serverwall.mShowMessage.SetActive(true);
+                    Debug.Log("onError 003" + inputHandler.mShowMessage);
+                    inputHandler.mShowMessage.SetActive(true);
                     Debug.Log("onError 0003");
-                    Text messageText = serverwall.mShowMessage.transform.Find("Message").gameObject.GetComponent<Text>();
+                    Text messageText = inputHandler.mShowMessage.transform.Find("Message").gameObject.GetComponent<Text>();
                     messageText.text = "Connect Wrong";
                     Debug.Log("onError 000003");
                     return "xxx";
@@ -522,25 +522,25 @@ namespace LocalPosterWall
             Debug.Log("run on ui Unity 02 ServerControllerInfo" + value);
             Debug.Log("run on ui Unity 02");
             Debug.Log("run on ui Unity 03");
-            serverwall.synchronizeInvoke.Invoke(new System.Func<string>(() =>
+            inputHandler.synchronizeInvoke.Invoke(new System.Func<string>(() =>
                 {
                     Debug.Log("server file invoke");
                     if (value)
                     {
                         Debug.Log("server file invoke1111111");
-                        AndroidJavaObject serverListInfo = serverwall.mRemoteList.GetComponent<PanelRemoteListCtroller>().mSmbserverlist;
+                        AndroidJavaObject serverListInfo = inputHandler.mRemoteList.GetComponent<PanelRemoteListCtroller>().mSmbserverlist;
                         Debug.Log("server file invoke22222222 " + serverListInfo);
-                        int index = serverListInfo.Call<int>("indexOf", new object[] { serverwall.m_Serverobj });
+                        int index = serverListInfo.Call<int>("indexOf", new object[] { inputHandler.m_Serverobj });
                         Debug.Log("server file invoke33333332222222 ");
                         if (index >= 0)
                         {
                             AndroidJavaObject indexLocal = serverListInfo.Call<AndroidJavaObject>("get", index);
-                            serverwall.m_Serverobj.Call("setSid", indexLocal.Call<AndroidJavaObject>("getSid"));
-                            serverwall.mServerManager.Call("updateVmsServer", new DataCallbackManager(), serverwall.m_Serverobj);
+                            inputHandler.m_Serverobj.Call("setSid", indexLocal.Call<AndroidJavaObject>("getSid"));
+                            inputHandler.mServerManager.Call("updateVmsServer", new DataCallbackManager(), inputHandler.m_Serverobj);
                         }
                         else
                         {
-                            serverwall.mServerManager.Call("saveVmsServer", new DataCallbackManager(), serverwall.m_Serverobj);
+                            inputHandler.mServerManager.Call("saveVmsServer", new DataCallbackManager(), inputHandler.m_Serverobj);
                         }
                     }
                     else
@@ -548,9 +548,9 @@ namespace LocalPosterWall
                         Debug.Log("" + this + "connect wrong");
                     }
                     mobjServerInfoinput.SetActive(false);
-                    serverwall.m_MovieBrowserCanvas.SetActive(true);
+                    inputHandler.m_MovieBrowserCanvas.SetActive(true);
                     Debug.Log("refresh");
-                    serverwall.mRemoteList.GetComponent<PanelRemoteListCtroller>().refrashSmbItem();
+                    inputHandler.mRemoteList.GetComponent<PanelRemoteListCtroller>().refrashSmbItem();
                     return "xxx";
                 }), null);
         }

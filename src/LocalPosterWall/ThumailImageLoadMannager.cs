@@ -46,8 +46,8 @@ namespace LocalPosterWall{
         {
             if (LocalImageManagerObj == null)
             {
-                AndroidJavaClass cls_LocalWallactivity = new AndroidJavaClass("oblevan.me.vms.local.UnityImageLoadManager");
-                LocalImageManagerObj = cls_LocalWallactivity.CallStatic<AndroidJavaObject>("getImageLoadmanger");
+                AndroidJavaClass cls_ImageLoadManager = new AndroidJavaClass("oblevan.me.vms.local.UnityImageLoadManager");
+                LocalImageManagerObj = cls_ImageLoadManager.CallStatic<AndroidJavaObject>("getImageLoadmanger");
             }
 
             return LocalImageManagerObj;
