@@ -33,14 +33,14 @@ public class SlashScreenController : MonoBehaviour {
         SceneMsg sceneMsg = posterWallSceneMsg.GetComponent <SceneMsg> ();
         // The scene loads during the splash delay, but with activation off it will not replace
         // this scene until allowSceneActivation is set true at the end.
-        AsyncOperation o = SceneManager.LoadSceneAsync ("OblevanPlayerScene");
-        o.allowSceneActivation = false;
+        AsyncOperation loadOperation = SceneManager.LoadSceneAsync ("OblevanPlayerScene");
+        loadOperation.allowSceneActivation = false;
 
         
 
         // In editor test mode the file and the Android calls are skipped, so SceneMsg keeps
         // whatever values it already had.
-        if(!(Globals.m_TestInEditor))
+        if(!Globals.m_TestInEditor)
         {
             // A missing file, tag or number is logged and the player scene still opens; the player
             // reads its own copy of the settings.
@@ -138,7 +138,7 @@ public class SlashScreenController : MonoBehaviour {
         yield return Timing.WaitForSeconds (3.0f);
         GameObject.Find("MainCamera").GetComponent<VRCameraFade>().FadeOut(false);
         yield return Timing.WaitForSeconds (1f);
-        o.allowSceneActivation = true;
+        loadOperation.allowSceneActivation = true;
     }
 
  
