@@ -131,7 +131,7 @@ public class OblevanPlayer : MonoBehaviour
     private AndroidJavaObject
                             mOblevanPlayer;
     private long            mSeekWhenPrepared;
-    private long            mTotalSeekPrepard;
+    private long            mTotalSeekPrepared;
     private float           mSutitleSys;
     private int             screenSizeHeight;
     private int             screenSizeWidth;
@@ -1160,10 +1160,10 @@ public class OblevanPlayer : MonoBehaviour
         mOblevanPlayer.Call("setConfig", activity);        //set OpenVideoPlay config
 
         IntPtr setSurfaceID = AndroidJNI.GetMethodID(mOblevanPlayer.GetRawClass(), "setSurface", "(Landroid/view/Surface;)V");
-        jvalue[] surfacParams = new jvalue[1];
-        surfacParams[0] = new jvalue();
-        surfacParams[0].l = nativeTex;
-        AndroidJNI.CallVoidMethod(mOblevanPlayer.GetRawObject(), setSurfaceID, surfacParams);
+        jvalue[] surfaceParams = new jvalue[1];
+        surfaceParams[0] = new jvalue();
+        surfaceParams[0].l = nativeTex;
+        AndroidJNI.CallVoidMethod(mOblevanPlayer.GetRawObject(), setSurfaceID, surfaceParams);
 
         mOblevanPlayer.Call("init");             //player init
         mOblevanPlayer.Call("setDecodingMethod", decodeMode);
@@ -1317,7 +1317,7 @@ public class OblevanPlayer : MonoBehaviour
 
     public long GetTotoalSeekDuration()
     {
-        return mTotalSeekPrepard;
+        return mTotalSeekPrepared;
     }
 
     public bool IsPlaying()
@@ -1602,9 +1602,9 @@ public class OblevanPlayer : MonoBehaviour
     {
         mOblevanPlayer.Call("setSubtitleStyle", Style);
     }
-    public void SetSubtitleBottom(int algin, float pos)
+    public void SetSubtitleBottom(int align, float pos)
     {
-        mOblevanPlayer.Call("setSubtitleBottom", algin, pos);
+        mOblevanPlayer.Call("setSubtitleBottom", align, pos);
     }
     public void SetPlaySpeed(float Speed)
     {
@@ -1668,11 +1668,11 @@ public class OblevanPlayer : MonoBehaviour
     /**
 	 * 设定影片流畅度
 	 *
-	 @param qulity 流畅度
+	 @param quality 流畅度
 	 */
-    public void SetQuality(string qulity)
+    public void SetQuality(string quality)
     {
-        qualityType = qulity;
+        qualityType = quality;
     }
 
     /**
