@@ -1,4 +1,4 @@
-// The two mends of issue 6: the player plays the video picked on the poster wall, and the settings
+// Two mends: the player plays the video picked on the poster wall, and the settings
 // count the track lists after filling them.
 using System;
 using System.IO;
